@@ -1,0 +1,29 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace KNmNoredBD
+{
+    [ComVisible(true),
+    Guid("DADFECB8-E3F4-48F1-AA9B-4541385BF553")]
+
+    public interface IKNmNored
+    {
+        void Set_Appserver(string valueA, string valueB);
+
+        int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError);
+
+        int Generic(object pDataIN, out object pDataOUT);
+
+        DateTime BuscarFechaServidor();
+
+        void ActualizarSalidas(string pStCodProg);
+
+        void BuscarPathProgramaArreglo(object pArrPrograma, string pStParams, string pStTipUsua, string pStCodUsua, out object pDataOUT);
+
+        int GenerarRMT(object pDataIN);
+
+        void AsignaEmpresa(object pDataIN);
+
+        int EjecutarSQL(object pDataIN, out object pDataOUT, out string pStError);
+    }
+}
