@@ -30,6 +30,7 @@ namespace KNmNoredBD.Tests
         [Fact]
         public void Sesion_perdida_reconecta_e_ingresa_de_nuevo()
         {
+            // Bajo Mono el servidor atiende una conexión nueva a la vez: cada cliente ingresa antes de crear el siguiente.
             Ingresar();
             KNmNored vOtroCliente = Conectar();
             Ingresar(vOtroCliente);
