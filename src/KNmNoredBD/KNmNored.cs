@@ -13,7 +13,7 @@ namespace KNmNoredBD
 
     public class KNmNored : IKNmNored, IAppServer, IDisposable
     {
-        private IKNmNoredWCF com;
+        private IKNmNoredWCF g_Canal;
 
         #region "Métodos de IKNmNored"
         string Message = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
@@ -44,7 +44,7 @@ namespace KNmNoredBD
         {
             try
             {
-                var vLisVariables = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+                var vLisVariables = g_Canal.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
                 return vLisVariables == null ? DBNull.Value : (object)vLisVariables;
             }
             catch (System.ServiceModel.FaultException ex)
@@ -55,13 +55,13 @@ namespace KNmNoredBD
             catch (System.ServiceModel.CommunicationException)
             {
                 InicializaServer();
-                var vLisVariables = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+                var vLisVariables = g_Canal.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
                 return vLisVariables == null ? DBNull.Value : (object)vLisVariables;
             }
             catch (TimeoutException)
             {
                 InicializaServer();
-                var vLisVariables = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+                var vLisVariables = g_Canal.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
                 return vLisVariables == null ? DBNull.Value : (object)vLisVariables;
 
             }
@@ -82,7 +82,7 @@ namespace KNmNoredBD
 
             try
             {
-                var vLisVariables = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref vLisParams, ref OwnerData);
+                var vLisVariables = g_Canal.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref vLisParams, ref OwnerData);
 
                 Params = "";
                 return vLisVariables;
@@ -95,7 +95,7 @@ namespace KNmNoredBD
             catch (System.ServiceModel.CommunicationException)
             {
                 InicializaServer();
-                var vLisVariables = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref vLisParams, ref OwnerData);
+                var vLisVariables = g_Canal.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref vLisParams, ref OwnerData);
 
                 Params = "";
                 return vLisVariables;
@@ -103,7 +103,7 @@ namespace KNmNoredBD
             catch (TimeoutException)
             {
                 InicializaServer();
-                var vLisVariables = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref vLisParams, ref OwnerData);
+                var vLisVariables = g_Canal.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref vLisParams, ref OwnerData);
 
                 Params = "";
                 return vLisVariables;
@@ -122,7 +122,7 @@ namespace KNmNoredBD
 
             try
             {
-                return com.AS_DataRequest(ProviderName, lisData);
+                return g_Canal.AS_DataRequest(ProviderName, lisData);
             }
             catch (System.ServiceModel.FaultException ex)
             {
@@ -132,7 +132,7 @@ namespace KNmNoredBD
             catch (System.ServiceModel.CommunicationException)
             {
                 InicializaServer();
-                return com.AS_DataRequest(ProviderName, lisData);
+                return g_Canal.AS_DataRequest(ProviderName, lisData);
             }
             catch (TimeoutException ex)
             {
@@ -149,7 +149,7 @@ namespace KNmNoredBD
         {
             try
             {
-                return com.AS_GetProviderNames();
+                return g_Canal.AS_GetProviderNames();
             }
             catch (System.ServiceModel.FaultException ex)
             {
@@ -159,7 +159,7 @@ namespace KNmNoredBD
             catch (System.ServiceModel.CommunicationException)
             {
                 InicializaServer();
-                return com.AS_GetProviderNames();
+                return g_Canal.AS_GetProviderNames();
             }
             catch (TimeoutException ex)
             {
@@ -176,7 +176,7 @@ namespace KNmNoredBD
         {
             try
             {
-                return com.AS_GetParams(ProviderName, ref OwnerData);
+                return g_Canal.AS_GetParams(ProviderName, ref OwnerData);
             }
             catch (System.ServiceModel.FaultException ex)
             {
@@ -186,7 +186,7 @@ namespace KNmNoredBD
             catch (System.ServiceModel.CommunicationException)
             {
                 InicializaServer();
-                return com.AS_GetParams(ProviderName, ref OwnerData);
+                return g_Canal.AS_GetParams(ProviderName, ref OwnerData);
             }
             catch (TimeoutException ex)
             {
@@ -203,7 +203,7 @@ namespace KNmNoredBD
         {
             try
             {
-                return com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
+                return g_Canal.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
             }
             catch (System.ServiceModel.FaultException ex)
             {
@@ -213,7 +213,7 @@ namespace KNmNoredBD
             catch (System.ServiceModel.CommunicationException)
             {
                 InicializaServer();
-                return com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
+                return g_Canal.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
             }
             catch (TimeoutException ex)
             {
@@ -230,7 +230,7 @@ namespace KNmNoredBD
         {
             try
             {
-                com.AS_Execute(ProviderName, CommandText, ref Params, ref OwnerData);
+                g_Canal.AS_Execute(ProviderName, CommandText, ref Params, ref OwnerData);
             }
             catch (System.ServiceModel.FaultException ex)
             {
@@ -261,7 +261,7 @@ namespace KNmNoredBD
                 g_data_in = p_data_in;
                 object[] vDataArr = (object[])p_data_in;
                 object[] vDataOUT;
-                var retVal = com.ProgramLogin(vDataArr, out vDataOUT, out p_txtError);
+                var retVal = g_Canal.ProgramLogin(vDataArr, out vDataOUT, out p_txtError);
                 p_data_out = vDataOUT;
                 return retVal;
             }
@@ -306,7 +306,7 @@ namespace KNmNoredBD
             try
             {
                 object[] vDataOUT;
-                int vResult = com.Generic(vDataArr, out vDataOUT);
+                int vResult = g_Canal.Generic(vDataArr, out vDataOUT);
                 pDataOUT = vDataOUT;
                 return vResult;
             }
@@ -334,7 +334,7 @@ namespace KNmNoredBD
         {
             try
             {
-                DateTime vFecServer = com.BuscarFechaServidor();
+                DateTime vFecServer = g_Canal.BuscarFechaServidor();
                 return vFecServer;
             }
             catch (System.ServiceModel.FaultException ex)
@@ -361,7 +361,7 @@ namespace KNmNoredBD
         {
             try
             {
-                com.ActualizarSalidas(pStCodProg);
+                g_Canal.ActualizarSalidas(pStCodProg);
             }
             catch (System.ServiceModel.FaultException ex)
             {
@@ -389,7 +389,7 @@ namespace KNmNoredBD
             {
                 object[] vClsArcPro = (object[])pArrPrograma;
                 object[] vClsPro;
-                com.BuscarPathProgramaArreglo(vClsArcPro, pStParams, pStTipUsua, pStCodUsua, out vClsPro);
+                g_Canal.BuscarPathProgramaArreglo(vClsArcPro, pStParams, pStTipUsua, pStCodUsua, out vClsPro);
                 pDataOUT = vClsPro;
             }
             catch (System.ServiceModel.FaultException ex)
@@ -415,7 +415,7 @@ namespace KNmNoredBD
             try
             {
                 object[] vClsGenRMT = (object[])pDataIN;
-                int vReturn = com.GenerarRMT(vClsGenRMT);
+                int vReturn = g_Canal.GenerarRMT(vClsGenRMT);
                 return vReturn;
             }
             catch (System.ServiceModel.FaultException ex)
@@ -441,7 +441,7 @@ namespace KNmNoredBD
             try
             {
                 object[] vClsEmpresa = (object[])pDataIN;
-                com.AsignaEmpresa(vClsEmpresa);
+                g_Canal.AsignaEmpresa(vClsEmpresa);
             }
             catch (System.ServiceModel.FaultException ex)
             {
@@ -467,7 +467,7 @@ namespace KNmNoredBD
             {
                 object[] vClsEmpresa = (object[])pDataIN;
                 object[] vDataOUT;
-                int vResult = com.EjecutarSQL(vClsEmpresa, out vDataOUT, out pStError);
+                int vResult = g_Canal.EjecutarSQL(vClsEmpresa, out vDataOUT, out pStError);
                 pDataOUT = vDataOUT;
                 return vResult;
             }
@@ -481,7 +481,7 @@ namespace KNmNoredBD
                 InicializaServer();
                 object[] vClsEmpresa = (object[])pDataIN;
                 object[] vDataOUT;
-                int vResult = com.EjecutarSQL(vClsEmpresa, out vDataOUT, out pStError);
+                int vResult = g_Canal.EjecutarSQL(vClsEmpresa, out vDataOUT, out pStError);
                 pDataOUT = vDataOUT;
                 return vResult;
             }
@@ -490,7 +490,7 @@ namespace KNmNoredBD
                 InicializaServer();
                 object[] vClsEmpresa = (object[])pDataIN;
                 object[] vDataOUT;
-                int vResult = com.EjecutarSQL(vClsEmpresa, out vDataOUT, out pStError);
+                int vResult = g_Canal.EjecutarSQL(vClsEmpresa, out vDataOUT, out pStError);
                 pDataOUT = vDataOUT;
                 return vResult;
             }
@@ -506,7 +506,7 @@ namespace KNmNoredBD
             g_valueA = valueA;
             g_valueB = valueB;
             ServiceWrapper<IKNmNoredWCF> vChannel = new ServiceWrapper<IKNmNoredWCF>(valueA,valueB);
-            this.com = (vChannel.Channel);
+            g_Canal = vChannel.Channel;
         }
         #endregion
 
@@ -521,8 +521,8 @@ namespace KNmNoredBD
 
         public void Dispose()
         {
-            if (com == null) return;
-            var vChannel = (System.ServiceModel.IClientChannel)com;
+            if (g_Canal == null) return;
+            var vChannel = (System.ServiceModel.IClientChannel)g_Canal;
             if (vChannel.State == System.ServiceModel.CommunicationState.Faulted)
             {
                 vChannel.Abort();
