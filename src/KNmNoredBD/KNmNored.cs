@@ -465,9 +465,9 @@ namespace KNmNoredBD
         {
             try
             {
-                object[] vClsEmpresa = (object[])pDataIN;
+                object[] vDataArr = (object[])pDataIN;
                 object[] vDataOUT;
-                int vResult = g_Canal.EjecutarSQL(vClsEmpresa, out vDataOUT, out pStError);
+                int vResult = g_Canal.EjecutarSQL(vDataArr, out vDataOUT, out pStError);
                 pDataOUT = vDataOUT;
                 return vResult;
             }
@@ -479,18 +479,18 @@ namespace KNmNoredBD
             catch (System.ServiceModel.CommunicationException)
             {
                 InicializaServer();
-                object[] vClsEmpresa = (object[])pDataIN;
+                object[] vDataArr = (object[])pDataIN;
                 object[] vDataOUT;
-                int vResult = g_Canal.EjecutarSQL(vClsEmpresa, out vDataOUT, out pStError);
+                int vResult = g_Canal.EjecutarSQL(vDataArr, out vDataOUT, out pStError);
                 pDataOUT = vDataOUT;
                 return vResult;
             }
             catch (TimeoutException)
             {
                 InicializaServer();
-                object[] vClsEmpresa = (object[])pDataIN;
+                object[] vDataArr = (object[])pDataIN;
                 object[] vDataOUT;
-                int vResult = g_Canal.EjecutarSQL(vClsEmpresa, out vDataOUT, out pStError);
+                int vResult = g_Canal.EjecutarSQL(vDataArr, out vDataOUT, out pStError);
                 pDataOUT = vDataOUT;
                 return vResult;
             }
