@@ -45,7 +45,7 @@ namespace KNmNoredBD
             try
             {
                 var vLisVariables = g_Canal.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                return vLisVariables == null ? DBNull.Value : (object)vLisVariables;
+                return vLisVariables == null ? DBNull.Value : vLisVariables;
             }
             catch (System.ServiceModel.FaultException ex)
             {
@@ -56,13 +56,13 @@ namespace KNmNoredBD
             {
                 InicializaServer();
                 var vLisVariables = g_Canal.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                return vLisVariables == null ? DBNull.Value : (object)vLisVariables;
+                return vLisVariables == null ? DBNull.Value : vLisVariables;
             }
             catch (TimeoutException)
             {
                 InicializaServer();
                 var vLisVariables = g_Canal.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                return vLisVariables == null ? DBNull.Value : (object)vLisVariables;
+                return vLisVariables == null ? DBNull.Value : vLisVariables;
 
             }
             catch (Exception ex)
@@ -78,7 +78,7 @@ namespace KNmNoredBD
             if (CommandText == null) CommandText = "";
             if (Params == System.DBNull.Value) Params = "";
             object[] vLisParams;
-            if (Params is object[] && (!(Params is DBNull))) { vLisParams = (object[])Params; } else { vLisParams = new object[] { Params }; };
+            if (Params is object[]) { vLisParams = (object[])Params; } else { vLisParams = new object[] { Params }; }
 
             try
             {
@@ -118,7 +118,7 @@ namespace KNmNoredBD
         public object AS_DataRequest(string ProviderName, object Data)
         {
             object[] lisData;
-            if (!(Data is DBNull)) { lisData = (object[])Data; } else { lisData = new object[] { "" }; };
+            if (!(Data is DBNull)) { lisData = (object[])Data; } else { lisData = new object[] { "" }; }
 
             try
             {
@@ -334,8 +334,7 @@ namespace KNmNoredBD
         {
             try
             {
-                DateTime vFecServer = g_Canal.BuscarFechaServidor();
-                return vFecServer;
+                return g_Canal.BuscarFechaServidor();
             }
             catch (System.ServiceModel.FaultException ex)
             {
@@ -415,8 +414,7 @@ namespace KNmNoredBD
             try
             {
                 object[] vClsGenRMT = (object[])pDataIN;
-                int vReturn = g_Canal.GenerarRMT(vClsGenRMT);
-                return vReturn;
+                return g_Canal.GenerarRMT(vClsGenRMT);
             }
             catch (System.ServiceModel.FaultException ex)
             {
